@@ -68,6 +68,7 @@ namespace Launcher
         private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             Updater.Updater updater = new Updater.Updater(LauncherUpdateText);
+            await updater.CheckForUpdatesAsync();
         }
 
         private void TextBlock_MouseDown(object sender, MouseButtonEventArgs e)
@@ -97,9 +98,10 @@ namespace Launcher
 
         private void Timer_Tick(object sender, EventArgs e)
         {
-            bool gameRunning = IsProcessRunning(StringTable.괆());
+            isGameRunning = IsProcessRunning(StringTable.괆());
 
-            GameStatusText.Text = gameRunning ? StringTable.굁() : StringTable.굶();
+            GameStatusText.Text = isGameRunning ? StringTable.굁() : StringTable.굶();
+            UpdatePlayButtonText();
             DiscordRpc.Discord_RunCallbacks();
         }
 
