@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
@@ -80,6 +81,27 @@ namespace Updater
                         byte[] data = await client.GetByteArrayAsync(fileUrl);
 
                         File.WriteAllBytes(filePath, data);
+
+                        if (Path.GetExtension(fileName) == ".zip")
+                        {
+                            string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                            using (ZipArchive archive = ZipFile.OpenRead(filePath))
+                            {
+                                foreach (ZipArchiveEntry entry in archive.Entries)
+                                {
+                                    string entryPath = Path.GetFullPath(Path.Combine(baseDirectory, entry.FullName));
+                                    if (!entryPath.StartsWith(baseDirectory, StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        throw new IOException("Archive entry is outside the game folder: " + entry.FullName);
+                                    }
+                                    Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                                    if (entry.Name.Length > 0)
+                                    {
+                                        entry.ExtractToFile(entryPath, true);
+                                    }
+                                }
+                            }
+                        }
                     }
                 }
 
