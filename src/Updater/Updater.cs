@@ -17,9 +17,9 @@ namespace Updater
         public static readonly string CurrentVersion = StringTable.굱();
         private TextBlock statusText;
 
-        public Updater(TextBlock e)
+        public Updater(TextBlock statusText)
         {
-            statusText = e;
+            this.statusText = statusText;
         }
 
         public async Task CheckForUpdatesAsync()
@@ -70,9 +70,8 @@ namespace Updater
 
                 using (HttpClient client = new HttpClient())
                 {
-                    foreach (string file in files)
+                    foreach (string fileName in files)
                     {
-                        string fileName = file;
                         string fileUrl = UpdateBaseUrl + fileName;
                         string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
 
