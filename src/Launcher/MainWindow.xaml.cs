@@ -28,7 +28,7 @@ namespace Launcher
         public MainWindow()
         {
             InitializeComponent();
-            this.RegisterHooks();
+            this.InitializeDiscordRpc();
             this.InitializeTimer();
             this.UpdatePlayButtonText();
             VersionText.Text = StringTable.괦() + Updater.Updater.CurrentVersion;
@@ -83,7 +83,7 @@ namespace Launcher
             }
         }
 
-        private void RegisterHooks()
+        private void InitializeDiscordRpc()
         {
             DiscordRpc.Discord_Initialize(StringTable.굴(), IntPtr.Zero, false, null);
         }
