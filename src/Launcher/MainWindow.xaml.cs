@@ -192,8 +192,8 @@ namespace Launcher
         }
         private async void ButtonUpdaterFunction(object sender, RoutedEventArgs e)
         {
-            Updater.Updater updater_Updater = new Updater.Updater(LauncherUpdateText);
-            await updater_Updater.CheckForUpdatesAsync();
+            Updater.Updater updater = new Updater.Updater(LauncherUpdateText);
+            await updater.CheckForUpdatesAsync();
         }
         private void MinimizeButton_Click(object sender, RoutedEventArgs e)
         {
